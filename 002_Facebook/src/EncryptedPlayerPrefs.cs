@@ -26,7 +26,7 @@ public class EncryptedPlayerPrefs
 	public static string SimpleEncrypt(string s)
 	{
 		string r = string.Empty;
-		for(int j = 0; j < Mathf.Min(15, s.Length); j++)
+		for(int j = 0; j < s.Length; j++)
 		{
 			char c = s[j];
 			int i = c + 358 + (c * 57);

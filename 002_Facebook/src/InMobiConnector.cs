@@ -13,15 +13,15 @@ public class InMobiConnector : IConnector {
 		get {
 			if(error && !loaded){
 				error = false;
-				InmobiAd.Instance().LoadInterstitialAd(true);
+				InmobiAdAndroid.Instance().LoadInterstitialAd(true);
 			}
 			return loaded;
 		}
 	}
 	
 	public void Initialize () {
-		InmobiAd.Instance().Init("INMOBI_APP_ID", false);
-		InmobiAd.Instance().LoadInterstitialAd(true);
+		InmobiAdAndroid.Instance().Init("INMOBI_APP_ID", false);
+		InmobiAdAndroid.Instance().LoadInterstitialAd(true);
 		InmobiAdAgent.OnReceiveAdInterstitial += delegate { 
 			loaded = true; 
 			error = false;
@@ -33,12 +33,12 @@ public class InMobiConnector : IConnector {
 		InmobiAdAgent.OnDismissScreenInterstitial += delegate {
 			loaded = false;
 			error = false;
-			InmobiAd.Instance().LoadInterstitialAd(true);
+			InmobiAdAndroid.Instance().LoadInterstitialAd(true);
 		};				
 	}
 
 	public void Show(){
-		InmobiAd.Instance().ShowInterstitialAd();
+		InmobiAdAndroid.Instance().ShowInterstitialAd();
 		loaded = false;
 	}
 }
