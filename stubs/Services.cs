@@ -90,9 +90,9 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		/// <summary>Every line logged, for the host to print.</summary>
+		/// <summary>Every line logged (the console of a device), for the host to print.</summary>
 		public static readonly List<string> lines = new List<string>();
-		static void Write(string s) { lines.Add(s); Console.Error.WriteLine(s); }
+		static void Write(string s) { lines.Add(s); }
 		public static void Log(object message) { Write(message?.ToString()); }
 		public static void LogWarning(object message) { Write("Warning: " + message); }
 		public static void LogError(object message) { Write("Error: " + message); }
