@@ -210,15 +210,20 @@ namespace UnityEngine
 
 		static void EndOfFrame()
 		{
-			Object[] list = toDestroy.ToArray();
-			toDestroy.Clear();
-			foreach(Object o in list) DestroyNow(o);
+			DestroyQueued();
 			if(pendingLevel != null)
 			{
 				string level = pendingLevel;
 				pendingLevel = null;
 				LoadNow(level);
 			}
+		}
+
+		static void DestroyQueued()
+		{
+			Object[] list = toDestroy.ToArray();
+			toDestroy.Clear();
+			foreach(Object o in list) DestroyNow(o);
 		}
 
 		internal static void DestroyNow(Object o)
@@ -241,8 +246,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Destroys every root that is not kept, builds the named scene through its registered builder,
-		/// wakes it and sends OnLevelWasLoaded with its index.</summary>
-		internal static void LoadNow(string name)
+		/// wakes it and sends OnLevelWasLoaded with its index (not for the first scene, as in Unity); what its Awakes
+		/// destroyed is gone before Start.</summary>
+		internal static void LoadNow(string name, bool firstScene = false)
 		{
 			foreach(GameObject go in objects.ToArray())
 				if(go.transform.parent == null && !go.kept) DestroyNow(go);
@@ -253,7 +259,8 @@ namespace UnityEngine
 			loadedLevel = sceneOrder.IndexOf(name);
 			foreach(GameObject go in objects.GetRange(first, objects.Count - first))
 				if(go.transform.parent == null) ActivateTree(go);
-			Broadcast("OnLevelWasLoaded", loadedLevel);
+			if(!firstScene) Broadcast("OnLevelWasLoaded", loadedLevel);
+			DestroyQueued();
 		}
 
 		internal static void Quit()
@@ -274,6 +281,8 @@ namespace UnityEngine
 			pendingStart.Clear();
 			awoken.Clear();
 			started.Clear();
+			scenes.Clear();
+			sceneOrder.Clear();
 			hover = pressed = null;
 			pendingLevel = null;
 			quitted = false;

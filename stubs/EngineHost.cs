@@ -14,7 +14,7 @@ namespace UnityEngine
 			Engine.scenes[name] = build;
 		}
 
-		public static void LoadFirstScene(string name) { Engine.LoadNow(name); }
+		public static void LoadFirstScene(string name) { Engine.LoadNow(name, true); }
 
 		public static void Step(int frames = 1)
 		{

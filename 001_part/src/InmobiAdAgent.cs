@@ -158,7 +158,12 @@ public class InmobiAdAgent : MonoBehaviour {
 		// Only the first agent survives scene loads, and later copies are destroyed. The object is
 		// renamed to the type name "InmobiAdAgent", which is the name the platform classes look up
 		// with GameObject.Find.
+		bool first = !_instanceFound;
 		RetainGameObject(ref _instanceFound, this.gameObject, this.GetType().ToString());
+		if(first)
+		{
+			InmobiAdAndroid.Instance().SetNativeHelper(new InmobiAdNativeHelper());
+		}
 		
 		// Looked up only once. A companion created after Awake is never seen, and without one the
 		// events reach only the static listeners.

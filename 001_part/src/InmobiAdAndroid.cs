@@ -104,7 +104,7 @@ public class InmobiAdAndroid : System.Object
 		if(Application.platform == RuntimePlatform.Android && _nativeHelper != null && appId != null)
 		{
 			// appId and debugMode are boxed into the params array in this order.
-			_nativeHelper.Call(RM_INIT, appId, debugMode);
+			_nativeHelper.Call(RM_INIT, new object[]{appId, debugMode});
 		}
 	}
 	
@@ -178,7 +178,7 @@ public class InmobiAdAndroid : System.Object
 	{
 		if (Application.platform == RuntimePlatform.Android && _nativeHelper != null)
 		{
-			_nativeHelper.Call(RM_SET_BANNER_REFRESH_INTERVAL);
+			_nativeHelper.Call(RM_SET_BANNER_REFRESH_INTERVAL, interval);
 		}
 	}
 
