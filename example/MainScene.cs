@@ -160,7 +160,8 @@ public static class MainScene
 		banner.gameObject.SetActive(false);
 		cp.banner = banner;
 		cp.sprite = Art(Obj("BannerImage", banner.transform, 0, 0, -0.1f), "banner_image", 1, 1).AddComponent<BaseClass>();
-		cp.btnClose = Button("CLOSE_BANNER", banner.gameObject, 1, 1, click, MyButton.Actions.CLOSE_BANNER);
+		cp.btnClose = Button("CLOSE_BANNER", banner.gameObject, 2, 2, click, MyButton.Actions.CLOSE_BANNER);
+		cp.btnClose.transform.localScale = Vector3.one / 4;
 		cp.btnQuit = quitGame;
 	}
 

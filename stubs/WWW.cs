@@ -14,12 +14,14 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<byte[]> task;
+		readonly string url;
 		string _error;
 		Texture2D _texture;
 		public ThreadPriority threadPriority = ThreadPriority.Normal;
 
 		public WWW(string url)
 		{
+			this.url = url;
 			task = url.StartsWith("file:") ? Task.Run(() => File.ReadAllBytes(url.Substring(url.StartsWith("file://") ? 7 : 5))) : Get(url);
 		}
 
@@ -45,6 +47,7 @@ namespace UnityEngine
 				{
 					try { _texture = Texture2D.Decode(bytes); }
 					catch(Exception) { _texture = new Texture2D(8, 8); }
+					_texture.name = Path.GetFileName(url);
 				}
 				return _texture;
 			}

@@ -154,7 +154,7 @@ public class CrossPromoVeldabex : BaseClass {
 	void Update(){
 		if (visible && MenuManager.adVisible && !MenuManager.adsDisabledReal) {
 			MenuManager.adVisible = false;
-			AdMob.createBanner( MenuManager.instance.iOSAdMob, MenuManager.instance.droidAdMob, AdMobBanner.SMART_BANNER, AdMobLocation.BOTTOM_CENTER );
+			AdMob.destroyBanner();
 		}
 	}
 }
