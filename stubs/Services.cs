@@ -79,11 +79,11 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { LoadLevel(Engine.sceneOrder[index]); }
 		public static void Quit() { Engine.Quit(); }
 
-		/// <summary>A renderer is not rebuilt: writes a blank PNG of the screen's size.</summary>
+		/// <summary>A renderer is not rebuilt: writes a blank PNG of the screen's size into persistentDataPath.</summary>
 		public static void CaptureScreenshot(string filename, int superSize)
 		{
 			int s = Math.Max(1, superSize);
-			File.WriteAllBytes(Path.Combine(isEditor ? "." : persistentDataPath, filename), new Texture2D(Screen.width * s, Screen.height * s).EncodeToPNG());
+			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), new Texture2D(Screen.width * s, Screen.height * s).EncodeToPNG());
 			Debug.Log("CaptureScreenshot " + filename);
 		}
 	}
