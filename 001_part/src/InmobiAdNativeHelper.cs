@@ -1,6 +1,5 @@
 using UnityEngine;
 
-//////////
 /// <summary>
 /// Reaches the native plug-in through Unity's Android bridge. InmobiAdAgent hands one to
 /// InmobiAdAndroid.SetNativeHelper.
