@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		internal readonly Type type;
 		internal readonly object target;
@@ -51,7 +51,6 @@ namespace UnityEngine
 
 		public void Call(string methodName, params object[] args) { Invoke(methodName, args, BindingFlags.Instance); }
 		public T Call<T>(string methodName, params object[] args) { return (T)Wrap<T>(Invoke(methodName, args, BindingFlags.Instance)); }
-		public void CallStatic(string methodName, params object[] args) { Invoke(methodName, args, BindingFlags.Static); }
 		public T CallStatic<T>(string methodName, params object[] args) { return (T)Wrap<T>(Invoke(methodName, args, BindingFlags.Static)); }
 
 		public T GetStatic<T>(string fieldName)
@@ -59,8 +58,6 @@ namespace UnityEngine
 			MemberInfo m = type.GetMember(fieldName, BindingFlags.Public | BindingFlags.Static).First();
 			return (T)Wrap<T>(m is FieldInfo f ? f.GetValue(null) : ((PropertyInfo)m).GetValue(null));
 		}
-
-		public void Dispose() { }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -21,7 +21,7 @@ namespace UnityEngine
 		static bool building;
 		static GameObject hover, pressed;
 		internal static string pendingLevel;
-		internal static int frame, loadedLevel;
+		internal static int frame;
 		internal static bool quitted;
 
 		/// <summary>Runs a native callback on the next frame, as the device's callbacks arrive.</summary>
@@ -256,10 +256,10 @@ namespace UnityEngine
 			building = true;
 			try { scenes[name](); }
 			finally { building = false; }
-			loadedLevel = sceneOrder.IndexOf(name);
+			int level = sceneOrder.IndexOf(name);
 			foreach(GameObject go in objects.GetRange(first, objects.Count - first))
 				if(go.transform.parent == null) ActivateTree(go);
-			if(!firstScene) Broadcast("OnLevelWasLoaded", loadedLevel);
+			if(!firstScene) Broadcast("OnLevelWasLoaded", level);
 			DestroyQueued();
 		}
 

@@ -20,10 +20,8 @@ public static class GoogleIABManager
 {
 	public static event Action<List<GooglePurchase>, List<GoogleSkuInfo>> queryInventorySucceededEvent;
 	public static event Action<GooglePurchase> purchaseSucceededEvent;
-	public static event Action<string> purchaseFailedEvent;
 
 	internal static void Inventory(List<GoogleSkuInfo> skus) { queryInventorySucceededEvent?.Invoke(new List<GooglePurchase>(), skus); }
-	internal static void Failed(string error) { purchaseFailedEvent?.Invoke(error); }
 }
 
 /// <summary>Billing is not to be had here: the inventory holds no purchase and a purchase never succeeds.</summary>
@@ -41,7 +39,6 @@ public static class GoogleIAB
 	public static void purchaseProduct(string sku)
 	{
 		Debug.Log("GoogleIAB purchase of " + sku + ": not paid");
-		Engine.Later(() => GoogleIABManager.Failed("not paid"));
 	}
 }
 
@@ -72,7 +69,6 @@ public static class EtceteraAndroidManager
 	public static event Action<string> alertButtonClickedEvent;
 	public static event Action alertCancelledEvent;
 	public static event Action askForReviewDontAskAgainEvent;
-	public static event Action askForReviewRemindMeLaterEvent;
 	public static event Action askForReviewWillOpenMarketEvent;
 
 	internal static void Alert(string button)
@@ -85,7 +81,6 @@ public static class EtceteraAndroidManager
 	{
 		if(button == "never") askForReviewDontAskAgainEvent?.Invoke();
 		else if(button == "rate") askForReviewWillOpenMarketEvent?.Invoke();
-		else askForReviewRemindMeLaterEvent?.Invoke();
 	}
 }
 

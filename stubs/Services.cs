@@ -8,9 +8,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, Android, IPhonePlayer }
+	public enum RuntimePlatform { OSXEditor, Android, IPhonePlayer }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum KeyCode { None, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, Space, Return }
+	public enum KeyCode { None, Escape, LeftArrow, RightArrow }
 
 	public class WaitForSeconds
 	{
@@ -36,7 +36,6 @@ namespace UnityEngine
 		public static int touchCount { get { return mouseHeld ? 1 : 0; } }
 		public static bool GetKeyDown(KeyCode k) { return held.Contains(k) && !before.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return !held.Contains(k) && before.Contains(k); }
-		public static bool GetKey(KeyCode k) { return held.Contains(k); }
 		public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseHeld && !mouseBefore; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseHeld && mouseBefore; }
@@ -65,7 +64,6 @@ namespace UnityEngine
 		public static bool isEditor { get; internal set; }
 		public static bool isPlaying { get { return true; } }
 		public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int loadedLevel { get { return Engine.loadedLevel; } }
 		private static string _data;
 		public static string persistentDataPath
 		{
@@ -76,7 +74,6 @@ namespace UnityEngine
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 		/// <summary>Takes effect at the end of the frame.</summary>
 		public static void LoadLevel(string name) { Engine.pendingLevel = name; }
-		public static void LoadLevel(int index) { LoadLevel(Engine.sceneOrder[index]); }
 		public static void Quit() { Engine.Quit(); }
 
 		/// <summary>A renderer is not rebuilt: writes a blank PNG of the screen's size into persistentDataPath.</summary>
