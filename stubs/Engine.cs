@@ -64,10 +64,15 @@ namespace UnityEngine
 		/// <summary>Sends a message to every active, enabled behaviour; started only: Update and the like.</summary>
 		internal static void Broadcast(string name, object value = null, bool startedOnly = false)
 		{
-			foreach(GameObject go in objects.ToArray())
-				foreach(Component c in go.components.ToArray())
-					if(c is MonoBehaviour b && b.enabled && !b.destroyed && go.activeInHierarchy && (!startedOnly || started.Contains(b)))
-						Send(b, name, value);
+			foreach(GameObject go in objects.ToArray()) Tell(go, name, value, startedOnly);
+		}
+
+		/// <summary>Sends a message to the active, enabled behaviours of one object.</summary>
+		static void Tell(GameObject go, string name, object value = null, bool startedOnly = false)
+		{
+			foreach(Component c in go.components.ToArray())
+				if(c is MonoBehaviour b && b.enabled && !b.destroyed && go.activeInHierarchy && (!startedOnly || started.Contains(b)))
+					Send(b, name, value);
 		}
 
 		internal static void ActivateTree(GameObject go)
@@ -200,12 +205,6 @@ namespace UnityEngine
 				pressed = null;
 			}
 			hover = hit;
-		}
-
-		static void Tell(GameObject go, string name)
-		{
-			foreach(Component c in go.components.ToArray())
-				if(c is MonoBehaviour b && b.enabled && go.activeInHierarchy) Send(b, name);
 		}
 
 		static void EndOfFrame()
