@@ -55,10 +55,12 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Send(Component c, string name, object value = null)
+		/// <summary>Calls the behaviour's method of that name, if it has one.</summary>
+		internal static bool Send(Component c, string name, object value = null)
 		{
 			MethodInfo m = FindMethod(c.GetType(), name, value);
 			if(m != null) Call(c, m, m.GetParameters().Length == 1 ? new[] { value } : null);
+			return m != null;
 		}
 
 		/// <summary>Sends a message to every active, enabled behaviour; started only: Update and the like.</summary>

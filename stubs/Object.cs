@@ -174,13 +174,7 @@ namespace UnityEngine
 		{
 			bool found = false;
 			foreach(Component c in components.ToArray())
-			{
-				if(!(c is MonoBehaviour) || c.destroyed) continue;
-				MethodInfo m = Engine.FindMethod(c.GetType(), methodName, value);
-				if(m == null) continue;
-				found = true;
-				Engine.Call(c, m, m.GetParameters().Length == 1 ? new[] { value } : null);
-			}
+				if(c is MonoBehaviour && !c.destroyed && Engine.Send(c, methodName, value)) found = true;
 			if(!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
 		}
