@@ -37,8 +37,8 @@ namespace UnityEngine
 			if(go) go.kept = true;
 		}
 
-		/// <summary>Clones a GameObject with its children, copying public and [SerializeField] fields as Unity
-		/// does; references inside the copied hierarchy point at the copies.</summary>
+		/// <summary>Clones a GameObject with its children at the root, copying public and [SerializeField] fields
+		/// as Unity does; references inside the copied hierarchy point at the copies.</summary>
 		public static Object Instantiate(Object original)
 		{
 			GameObject src = original as GameObject ?? ((Component)original).gameObject;
@@ -46,7 +46,7 @@ namespace UnityEngine
 			GameObject copy = CloneTree(src, null, map);
 			copy.name = src.name + "(Clone)";
 			foreach(var pair in map)
-				if(pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+				if(pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
 			Engine.ActivateTree(copy);
 			return (Object)map[original];
 		}
@@ -60,7 +60,7 @@ namespace UnityEngine
 			map[src] = go;
 			map[src.transform] = go.transform;
 			go.transform.SetParentRaw(parent);
-			go.transform.localPosition = src.transform.localPosition;
+			go.transform.localPosition = parent == null ? src.transform.position : src.transform.localPosition;
 			go.transform.localScale = src.transform.localScale;
 			foreach(Component c in src.components)
 				if(!(c is Transform)) map[c] = go.AddComponentRaw(c.GetType());

@@ -159,6 +159,8 @@ public class ComponentTests
 	public void TheSpawnerFillsOnceTakesFromTheEndAndTakesBack()
 	{
 		Spawnable original = Add<Spawnable>("Bullet");
+		TextBlink blink = Add<TextBlink>("Label", b => b.text = b.gameObject.AddComponent<TextMesh>());
+		blink.transform.parent = original.tc;
 		Spawner spawner = Add<Spawner>("Spawner", s => { s.original = original; s.amount = 2; });
 		spawner.Setup();
 		Assert.Equal(2, spawner.list.Count);
@@ -168,6 +170,11 @@ public class ComponentTests
 		Assert.Same(last, a);
 		Assert.True(a.gameObject.activeSelf);
 		Assert.Null(a.tc.parent);
+		EngineHost.Step();
+		TextBlink own = Assert.Single(a.GetComponentsInChildren<TextBlink>(false));
+		Assert.Same(a.tc, own.transform.parent);
+		Assert.Same(own.GetComponent<TextMesh>(), own.text);
+		Assert.NotEqual(1, own.text.color.a);
 		spawner.Spawn();
 		Spawnable fresh = spawner.Spawn();
 		Assert.True(World.Logged("INSTANTIATING Bullet"));
