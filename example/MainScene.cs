@@ -40,10 +40,10 @@ public static class MainScene
 		// The menu and its screens.
 		GameObject menuGo = Obj("MenuManager", null, 0, 0);
 		MenuManager menu = menuGo.AddComponent<MenuManager>();
-		menu.gameName = "Sidechain";
+		menu.gameName = "Chain";
 		menu.version = "1.0";
-		menu.internalName = "sidechain";
-		menu.droidAppId = "com.example.sidechain";
+		menu.internalName = "chain";
+		menu.droidAppId = "com.example.chain";
 		menu.droidAdMob = "ADMOB_BANNER_ID";
 		menu.droidUnityAds = "UNITY_ADS_GAME_ID";
 		menu.droidLeaderboard = "LEADERBOARD_ID";
@@ -53,7 +53,7 @@ public static class MainScene
 
 		GameObject home = Obj("Home", menuGo.transform, 0, 0);
 		home.AddComponent<MenuScreen>();
-		Text(Obj("Title", home.transform, 0, 16), "Sidechain");
+		Text(Obj("Title", home.transform, 0, 16), "Chain");
 		Button("PLAY", home, 0, 11, click, MyButton.Actions.PLAY);
 		Button("TUTORIAL", home, -5, 7, click, MyButton.Actions.TUTORIAL);
 		Button("GOTO_TUTORIAL", home, 5, 7, click, MyButton.Actions.GOTO, "Tutorial");

@@ -30,6 +30,7 @@ public static class Program
 			if(!Command(line.Trim())) break;
 			Print();
 		}
+		if(EngineHost.quitted) return;
 		EngineHost.Quit();
 		Print();
 	}
@@ -49,9 +50,8 @@ public static class Program
 			case "quit": return false;
 			case "click":
 				GameObject go = GameObject.Find(rest);
-				if(go) EngineHost.Click(EngineHost.ScreenPointOf(go));
-				if(go) EngineHost.Run(0.2f);
-				else Console.WriteLine("nothing named " + rest + " is showing");
+				if(!go) Console.WriteLine("nothing named " + rest + " is showing");
+				else { EngineHost.Click(EngineHost.ScreenPointOf(go)); EngineHost.Run(0.2f); }
 				break;
 			default: Console.WriteLine("commands: left, right, key NAME, click NAME, wait SECONDS, answer BUTTON, pause, resume, quit"); break;
 		}

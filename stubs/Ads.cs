@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public enum AdMobBanner { SmartBanner, SMART_BANNER = SmartBanner }
-public enum AdMobLocation { TopCenter, BottomCenter, TOP_CENTER = TopCenter, BOTTOM_CENTER = BottomCenter }
+public enum AdMobLocation { TopCenter, BottomCenter, BOTTOM_CENTER = BottomCenter }
 
 public static class AdMob
 {

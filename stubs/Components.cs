@@ -6,7 +6,7 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Point, Bilinear }
 
 	public class Camera : Behaviour
 	{
@@ -45,7 +45,6 @@ namespace UnityEngine
 
 	public class Font
 	{
-		public string name;
 		public Material material = new Material();
 	}
 
@@ -91,9 +90,7 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float speed = 1;
-		/// <summary>The last state played, by hash.</summary>
-		public int state;
-		public void Play(int stateNameHash) { state = stateNameHash; }
+		public void Play(int stateNameHash) { }
 		public static int StringToHash(string name)
 		{
 			int h = 0;
@@ -112,11 +109,9 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, name = texture.name };
+			return new Sprite { name = texture.name };
 		}
 
 	}

@@ -19,8 +19,6 @@ namespace com.welsavo.u3d.plugins.inmobi
 
 		/// <summary>init</summary>
 		public void a(string appId, bool debugMode) { Log("a(" + appId + ", " + debugMode + ")"); this.appId = appId; }
-		/// <summary>test mode</summary>
-		public void b(bool testMode) { Log("b(" + testMode + ")"); }
 		/// <summary>load banner, at a layout or at a place</summary>
 		public void d(int adType, int layout, bool hide) { Log("d(" + adType + ", " + layout + ", " + hide + ")"); LoadBanner(hide); }
 		public void d(int adType, int top, int left, bool hide) { Log("d(" + adType + ", " + top + ", " + left + ", " + hide + ")"); LoadBanner(hide); }

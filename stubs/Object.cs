@@ -99,8 +99,6 @@ namespace UnityEngine
 			if(wake) Engine.ActivateTree(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
-
 		public bool activeInHierarchy
 		{
 			get { return activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
@@ -129,7 +127,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		public Component AddComponent(Type t)
+		internal Component AddComponent(Type t)
 		{
 			Component c = AddComponentRaw(t);
 			if(activeInHierarchy) Engine.Wake(c);

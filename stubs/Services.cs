@@ -8,9 +8,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, Android, IPhonePlayer }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum KeyCode { None, Escape, LeftArrow, RightArrow }
+	public enum RuntimePlatform { Android, IPhonePlayer }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum KeyCode { Escape, LeftArrow, RightArrow }
 
 	public class WaitForSeconds
 	{

@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>Both cross promotions, from seeded prefs and cached images, with no network.</summary>
 public class CrossPromoTests
 {
-	const string List = "{0}\ncom.example.sidechain, http://x/a.png, https://a, 1\ncom.example.othergame, http://x/b.png, https://b, 1";
+	const string List = "{0}\ncom.example.chain, http://x/a.png, https://a, 1\ncom.example.othergame, http://x/b.png, https://b, 1";
 
 	static void Cache(string file) { File.WriteAllBytes(Path.Combine(World.data, file), new Texture2D(4, 4).EncodeToPNG()); }
 
