@@ -1,4 +1,7 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
 using UnityEngine;
 using Xunit;
 
@@ -73,6 +76,7 @@ public class PluginTests
 		Assert.Equal(1, Count("k()"));
 		Assert.Equal(1, Count("f()"));
 		Assert.Equal(2, Debug.lines.FindAll(l => l.StartsWith("InMobi native d(")).Count);
+		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
 		agent.SendMessage("LoadBannerAd", new[] { "x", "1", "true" });
 		Assert.Contains(Debug.lines, l => l.StartsWith("Exception: System.FormatException"));
 	}
@@ -118,13 +122,30 @@ public class PluginTests
 		Assert.Equal(1, Count("m(30)"));
 	}
 
+	[DllImport("libc")] static extern int dup(int fd);
+	[DllImport("libc")] static extern int dup2(int fd, int to);
+	[DllImport("libc")] static extern int close(int fd);
+
 	[Fact]
 	public void OnIOSTheCallsReachTheNativeFunctions()
 	{
-		Start("ID", RuntimePlatform.IPhonePlayer);
-		agent.SendMessage("LoadInterstitialAd", new[] { "true" });
-		agent.SendMessage("ShowBannerAd");
-		EngineHost.Quit();
+		// The native functions print to the process's standard output: it points at a file for their span.
+		string file = Path.GetTempFileName();
+		int saved = dup(1);
+		using(var output = new FileStream(file, FileMode.Truncate))
+		{
+			dup2((int)output.SafeFileHandle.DangerousGetHandle(), 1);
+			try
+			{
+				Start("ID", RuntimePlatform.IPhonePlayer);
+				agent.SendMessage("LoadInterstitialAd", new[] { "true" });
+				agent.SendMessage("ShowBannerAd");
+				EngineHost.Quit();
+			}
+			finally { dup2(saved, 1); close(saved); }
+		}
+		Assert.Equal(new[] { "Init(ID, 1)", "LoadBannerAd(1, 0, 0)", "LoadInterstitialAd(1)", "ShowBannerAd()" },
+			Array.ConvertAll(File.ReadAllLines(file), l => l.Replace("InMobi iOS ", "")));
 		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("Exception"));
 		Assert.DoesNotContain(Debug.lines, l => l.StartsWith("InMobi native"));
 	}
