@@ -113,7 +113,6 @@ namespace UnityEngine
 		{
 			return new Sprite { name = texture.name };
 		}
-
 	}
 
 	public class Texture2D : Object

@@ -15,7 +15,6 @@ namespace UnityEngine
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task<byte[]> task;
 		readonly string url;
-		string _error;
 		Texture2D _texture;
 		public ThreadPriority threadPriority = ThreadPriority.Normal;
 
@@ -35,7 +34,7 @@ namespace UnityEngine
 		internal void Wait() { try { task.Wait(); } catch(AggregateException) { } }
 
 		public bool isDone { get { return task.IsCompleted; } }
-		public string error { get { return !task.IsCompleted ? null : task.IsFaulted ? (_error = _error ?? task.Exception.InnerException.Message) : null; } }
+		public string error { get { return task.IsFaulted ? task.Exception.InnerException.Message : null; } }
 		public byte[] bytes { get { return task.IsCompletedSuccessfully ? task.Result : new byte[0]; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 
