@@ -155,10 +155,16 @@ public class ComponentTests
 		Assert.Equal(blue, f.sc.color);
 	}
 
+	class Counted : Spawnable
+	{
+		public int setups;
+		public override void SetupInstance() { setups++; base.SetupInstance(); }
+	}
+
 	[Fact]
 	public void TheSpawnerFillsOnceTakesFromTheEndAndTakesBack()
 	{
-		Spawnable original = Add<Spawnable>("Bullet");
+		Spawnable original = Add<Counted>("Bullet");
 		TextBlink blink = Add<TextBlink>("Label", b => b.text = b.gameObject.AddComponent<TextMesh>());
 		blink.transform.parent = original.tc;
 		Spawner spawner = Add<Spawner>("Spawner", s => { s.original = original; s.amount = 2; });
@@ -180,6 +186,7 @@ public class ComponentTests
 		Assert.True(World.Logged("INSTANTIATING Bullet"));
 		Assert.NotSame(original, fresh);
 		Assert.Same(spawner, fresh.spawner);
+		Assert.Equal(1, ((Counted)fresh).setups);
 		spawner.Retire(a);
 		Assert.False(a.gameObject.activeSelf);
 		Assert.Same(spawner.tc, a.tc.parent);

@@ -53,6 +53,10 @@ public class CrossPromoTests
 		Assert.True(World.Shows("QUIT_GAME"));
 		Launch(60, DateTime.Now.AddMinutes(-61).ToString());
 		Assert.True(CrossPromoVeldabex.instance.visible);
+		// Due, but its image is missing: the quit button comes back.
+		World.LaunchHome(() => PlayerPrefs.SetString("CROSSPROMO", string.Format(List, 0)));
+		Assert.False(CrossPromoVeldabex.instance.visible || World.Shows("Blocker"));
+		Assert.True(World.Shows("QUIT_GAME"));
 	}
 
 	static CrossPromo OlderPromo(string reply)
@@ -94,6 +98,9 @@ public class CrossPromoTests
 		Assert.False(cp.visible || World.Shows("OlderBanner"));
 		cp.Close();
 		Assert.False(World.Shows("OlderPromo"));
+		Assert.True(World.Shows("QUIT_GAME"));
+		cp = OlderPromo("OK\nhttps://promo.example/game\npromo2");
+		Assert.False(cp.visible || World.Shows("OlderBlocker"));
 		Assert.True(World.Shows("QUIT_GAME"));
 	}
 }

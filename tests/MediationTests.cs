@@ -112,6 +112,10 @@ public class MediationTests
 		Assert.False(admob.CanShow);
 		EngineHost.Step();
 		Assert.True(admob.CanShow);
+		admob.Show();
+		Assert.False(admob.CanShow);
+		EngineHost.Step();
+		Assert.True(admob.CanShow);
 
 		Assert.True(c["applovin"].CanShow);
 		c["applovin"].Show();

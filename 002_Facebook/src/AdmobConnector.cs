@@ -30,5 +30,7 @@ public class AdmobConnector : IConnector {
 
 	public void Show(){
 		AdMob.displayInterstital();
+		loaded = false;
+		AdMob.requestInterstital("IOS_ADMOB_INTERSTITIAL_UNIT_ID", "ANDROID_ADMOB_INTERSTITIAL_UNIT_ID");
 	}
 }

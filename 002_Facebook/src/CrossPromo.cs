@@ -65,7 +65,7 @@ public class CrossPromo : BaseClass
 							}
 							// The blocker stays up only while a banner is actually shown.
 							if(!loaded)
-								{blocker.SetActive(false);visible = false;}
+								{blocker.SetActive(false);visible = false;btnQuit.gc.SetActive(true);}
 						}
 					}
 

@@ -68,6 +68,7 @@ public class CrossPromoVeldabex : BaseClass {
 							}
 							blocker.SetActive( false );
 							visible = false;
+							btnQuit.gc.SetActive( true );
 							game.id = "%%%%%%%";
 						}
 					}else if( !MenuManager.adVisible && !MenuManager.adsDisabledReal  ){
@@ -126,7 +127,7 @@ public class CrossPromoVeldabex : BaseClass {
 		get{
 			float v = -1;
 			string sv = SystemInfo.operatingSystem.Replace("iPhone OS ", string.Empty);
-			float.TryParse( sv.Substring(0, 1), out v );
+			float.TryParse( sv.Split('.')[0], out v );
 			return v;
 		}
 	}

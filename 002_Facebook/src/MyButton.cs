@@ -224,9 +224,8 @@ public class MyButton : BaseClass
 				PlayGameServices.showLeaderboard(MenuManager.instance.droidLeaderboard);
 			else
 			{
-				GPGManager.authenticationFailedEvent += delegate(string s) {
-					Debug.Log(s);
-				};
+				GPGManager.authenticationFailedEvent -= Debug.Log;
+				GPGManager.authenticationFailedEvent += Debug.Log;
 				PlayGameServices.authenticate();
 			}
 		}

@@ -61,13 +61,11 @@ public class ResultScreen : MenuScreen
 
 			EtceteraAndroid.askForReviewNow("Rate Sidechain", "If you enjoy playing " + MenuManager.instance.gameName +
 			                                ", please rate it. Thanks for your support!", false);
-			EtceteraAndroidManager.askForReviewDontAskAgainEvent += delegate {
-				PlayerPrefs.SetInt("no_more_rate", 1);
-			};
+			EtceteraAndroidManager.askForReviewDontAskAgainEvent -= NoMoreRate;
+			EtceteraAndroidManager.askForReviewDontAskAgainEvent += NoMoreRate;
 			
-			EtceteraAndroidManager.askForReviewWillOpenMarketEvent += delegate {
-				PlayerPrefs.SetInt("rated_" + MenuManager.instance.version, 1);
-			};
+			EtceteraAndroidManager.askForReviewWillOpenMarketEvent -= Rated;
+			EtceteraAndroidManager.askForReviewWillOpenMarketEvent += Rated;
 		}
 		else
 		{
@@ -82,5 +80,15 @@ public class ResultScreen : MenuScreen
 		MenuManager.totalPlays ++;
 
 		textBest.text = best.ToString();
+	}
+
+	static void NoMoreRate()
+	{
+		PlayerPrefs.SetInt("no_more_rate", 1);
+	}
+
+	static void Rated()
+	{
+		PlayerPrefs.SetInt("rated_" + MenuManager.instance.version, 1);
 	}
 }

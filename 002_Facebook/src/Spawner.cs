@@ -61,6 +61,7 @@ public class Spawner : BaseClass
 			{
 				Debug.LogWarning("INSTANTIATING "+original.name);
 				o = (T)Instantiate(original);
+				o.SetupInstance();
 			}
 			o.Init();
 
