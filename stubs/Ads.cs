@@ -4,8 +4,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum AdMobBanner { SmartBanner, SMART_BANNER = SmartBanner }
-public enum AdMobLocation { TopCenter, BottomCenter, BOTTOM_CENTER = BottomCenter }
+public enum AdMobBanner { SmartBanner }
+public enum AdMobLocation { TopCenter, BottomCenter }
 
 public static class AdMob
 {

@@ -64,7 +64,7 @@ public class CrossPromoVeldabex : BaseClass {
 						}
 						if( !loaded ){
 							if( !MenuManager.adVisible && !MenuManager.adsDisabledReal ){
-								AdMob.createBanner( MenuManager.instance.iOSAdMob, MenuManager.instance.droidAdMob, AdMobBanner.SMART_BANNER, AdMobLocation.BOTTOM_CENTER );
+								AdMob.createBanner( MenuManager.instance.iOSAdMob, MenuManager.instance.droidAdMob, AdMobBanner.SmartBanner, AdMobLocation.BottomCenter );
 							}
 							blocker.SetActive( false );
 							visible = false;
@@ -72,10 +72,10 @@ public class CrossPromoVeldabex : BaseClass {
 							game.id = "%%%%%%%";
 						}
 					}else if( !MenuManager.adVisible && !MenuManager.adsDisabledReal  ){
-						AdMob.createBanner( MenuManager.instance.iOSAdMob, MenuManager.instance.droidAdMob, AdMobBanner.SMART_BANNER, AdMobLocation.BOTTOM_CENTER );
+						AdMob.createBanner( MenuManager.instance.iOSAdMob, MenuManager.instance.droidAdMob, AdMobBanner.SmartBanner, AdMobLocation.BottomCenter );
 					}
 				}else if( !MenuManager.adVisible && !MenuManager.adsDisabledReal ){
-					AdMob.createBanner( MenuManager.instance.iOSAdMob, MenuManager.instance.droidAdMob, AdMobBanner.SMART_BANNER, AdMobLocation.BOTTOM_CENTER );
+					AdMob.createBanner( MenuManager.instance.iOSAdMob, MenuManager.instance.droidAdMob, AdMobBanner.SmartBanner, AdMobLocation.BottomCenter );
 				}
 				string url = "http://www.game-publisher.example/cross/android.txt";
 				{
@@ -139,7 +139,7 @@ public class CrossPromoVeldabex : BaseClass {
 		blocker.SetActive( false );
 		visible = false;
 		if( !MenuManager.adsDisabledReal ){
-			AdMob.createBanner( MenuManager.instance.iOSAdMob, MenuManager.instance.droidAdMob, AdMobBanner.SMART_BANNER, AdMobLocation.BOTTOM_CENTER );
+			AdMob.createBanner( MenuManager.instance.iOSAdMob, MenuManager.instance.droidAdMob, AdMobBanner.SmartBanner, AdMobLocation.BottomCenter );
 		}
 		btnQuit.gc.SetActive( true );
 	}
