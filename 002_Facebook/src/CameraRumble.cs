@@ -13,7 +13,7 @@ public class CameraRumble : BaseClass {
 
 	// Update is called once per frame
 	void Update () {
-        var val = Vector3.zero + (Random.insideUnitSphere * intensity);
+        var val = Random.insideUnitSphere * intensity;
         val.z = 0;
 
         tc.localPosition = val;

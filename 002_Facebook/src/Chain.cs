@@ -153,25 +153,25 @@ public class Chain : BaseClass {
 
         item.tc.position += new Vector3(0, 36, 0);
 
-        var backClock = tc.localPosition;
+        var savedPosition = tc.localPosition;
 
         tc.localPosition = new Vector3(0, counter * -6 + 9, 0);
 
-        var firstTime = 0;
+        var steps = 0;
         while (items[0].tc.position.y > limit.tc.position.y)
         {
             counter++;
             delay = DELAY;
             tc.localPosition = new Vector3(0, counter * -6 + 9, 0);
 
-            if (firstTime == 0)
+            if (steps == 0)
             {
                 UpdateDelay();
             }
-            firstTime++;
+            steps++;
         }
 
-        tc.localPosition = backClock;
+        tc.localPosition = savedPosition;
     }
 
     public void UpdateDelay ()

@@ -157,7 +157,7 @@ public class ChainItem : BaseClass
         {
             if (Game.instance.tutorialIndex == -1 || Game.instance.tutorialIndex == -2)
             {
-                tc.localScale = Vector3.Lerp(tc.localScale, new Vector3(1,1,1) * (active == true ? 1 : 0.75f), Game.deltaTime * 5);
+                tc.localScale = Vector3.Lerp(tc.localScale, Vector3.one * (active == true ? 1 : 0.75f), Game.deltaTime * 5);
             }
             return;
         }
@@ -231,7 +231,7 @@ public class ChainItem : BaseClass
             }
 
             inputEnabled -= Game.deltaTime;
-            tc.localScale = Vector3.Lerp(tc.localScale, new Vector3(1,1,1) * (big ? 1.3f : 1), Game.deltaTime * (big ? 10 : 5));
+            tc.localScale = Vector3.Lerp(tc.localScale, Vector3.one * (big ? 1.3f : 1), Game.deltaTime * (big ? 10 : 5));
         }
         else
         {

@@ -164,7 +164,7 @@ public class MenuManager : BaseClass
 				
 				AdMob.createBanner(string.Empty, instance.droidAdMob, AdMobBanner.SmartBanner, AdMobLocation.TopCenter);
 				
-				AdMob.receivedAdEvent += HandlereceivedAdEvent;
+				AdMob.receivedAdEvent += HandleReceivedAdEvent;
 			}
 			/* ADMOB */
 
@@ -183,7 +183,7 @@ public class MenuManager : BaseClass
 		}
 	}
 
-	static void HandlereceivedAdEvent()
+	static void HandleReceivedAdEvent()
 	{
 		adVisible = true;
 	}

@@ -275,11 +275,11 @@ public class MyButton : BaseClass
 			Debug.Log(Application.persistentDataPath + "/share.png");
 			Debug.Log("file://" + Application.persistentDataPath + "/Screenshot.png");
 
-			AndroidJavaObject uriObjectFile1 = uriClassImage.CallStatic<AndroidJavaObject>("parse", "file://" + Application.persistentDataPath + "/Screenshot.png");
+			AndroidJavaObject uriObjectFile = uriClassImage.CallStatic<AndroidJavaObject>("parse", "file://" + Application.persistentDataPath + "/Screenshot.png");
 
 			intentObject.Call<AndroidJavaObject>("setType", "*/*");
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "OMG! I got " + Game.instance.score + " points in #Sidechain! You'll never beat me! http://www.game.example/");
-			intentObject.Call <AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObjectFile1);
+			intentObject.Call <AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObjectFile);
 
 			AndroidJavaClass UnityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = UnityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
@@ -306,11 +306,11 @@ public class MyButton : BaseClass
 			Debug.Log(Application.persistentDataPath + "/share.png");
 			Debug.Log("file://" + Application.persistentDataPath + "/Screenshot.png");
 			
-			AndroidJavaObject uriObjectFile1 = uriClassImage.CallStatic<AndroidJavaObject>("parse", "file://" + Application.persistentDataPath + "/Screenshot.png");
+			AndroidJavaObject uriObjectFile = uriClassImage.CallStatic<AndroidJavaObject>("parse", "file://" + Application.persistentDataPath + "/Screenshot.png");
 			
 			intentObject.Call<AndroidJavaObject>("setType", "*/*");
 			intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "OMG! I got " + Game.instance.score + " points in #Sidechain! You'll never beat me! http://www.game.example/");
-			intentObject.Call <AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObjectFile1);
+			intentObject.Call <AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObjectFile);
 			
 			AndroidJavaClass UnityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = UnityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");

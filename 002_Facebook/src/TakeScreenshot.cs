@@ -10,21 +10,16 @@ public class TakeScreenshot : MonoBehaviour
 
     IEnumerator Start()
     {
-        bool doit = true;
-
-        if (doit)
+        if (Application.isEditor)
         {
-                if (Application.isEditor)
-                {
-                    while (true)
-                    {
-                        yield return new WaitForSeconds(2);
+            while (true)
+            {
+                yield return new WaitForSeconds(2);
 
-                        screenshotCount++;
-                        string screenshotFilename = "screenshot "+(Screen.width*scale)+" "+(Screen.height*scale)+" "+DateTime.Now.ToString().Replace("/", "-") + ".png";
-                        Application.CaptureScreenshot(screenshotFilename, scale);
-                    }
-                }
+                screenshotCount++;
+                string screenshotFilename = "screenshot "+(Screen.width*scale)+" "+(Screen.height*scale)+" "+DateTime.Now.ToString().Replace("/", "-") + ".png";
+                Application.CaptureScreenshot(screenshotFilename, scale);
+            }
         }
     }
 }
