@@ -5,7 +5,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game's jobs, driven through the scene "Main" and the host controls.</summary>
+/// <summary>The game's features, driven through the scene "Main" and the host controls.</summary>
 public class GameTests
 {
 	[Fact]

@@ -241,8 +241,8 @@ public class InmobiAdAgent : MonoBehaviour {
 	
 	void OnAdReceived()
 	{
-		// The existing note marks these as native callbacks reached by method name, so renaming
-		// any of them stops that event from arriving.
+		// The native side reaches these callbacks by method name, so renaming any of them stops
+		// that event from arriving.
 		if(OnReceiveAd_Handler != null)
 		{
 			OnReceiveAd_Handler();
